@@ -524,7 +524,7 @@ public class TutorialManager : MonoBehaviour
 		StartCoroutine(FadeInOpacityAnimation(T_DifficultRaceEndScreen));
         TextAnimation(T_DifficultRaceEndScreen);
 		
-		CurrentTutorial = T_GangRewardScreen;
+		CurrentTutorial = T_DifficultRaceEndScreen;
 	}
 	public void CloseDifficultRaceEndScreen()
 	{
@@ -642,7 +642,7 @@ public class TutorialManager : MonoBehaviour
 	
 	/// <summary>
 	/// Moves to the next event, or past the last event to the next tutorial. With 3 events, state 2
-	/// advances tutorialState and leaves state at 2.
+	/// advances tutorialState and leaves state at 2. The progress is saved.
 	/// </summary>
 	public void IncreaseState()
 	{
@@ -656,6 +656,7 @@ public class TutorialManager : MonoBehaviour
 		{
 			tutorial.state++;
 		}		
+		Save();
 	}
 	/// <summary>
 	/// Clears main-sequence progress only. Stand-alone completion flags keep their saved values.

@@ -10,6 +10,10 @@ public class TutorialText : MonoBehaviour
 
 	public void ShowText()
 	{
+		textlist = TextToShow.Text.ToCharArray();
+		text = string.Empty;
+		TextToShow.Text = text;
+		StartCoroutine(TextAnimation());
 	}
 	
 	/// <summary>

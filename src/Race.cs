@@ -1,0 +1,9 @@
+using System;
+
+public class Race
+{
+	[Serializable]
+	public class Block
+	{
+	}
+}

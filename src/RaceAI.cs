@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RaceAI : MonoBehaviour
+{
+	public float maxspeed;
+	public float engineTorque;
+}
