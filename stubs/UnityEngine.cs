@@ -261,6 +261,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Frame()
 		{
+			frameCount++;
 			List<Component> added = objects.Where(o => o.activeSelf).SelectMany(o => o.components).Where(c => !c.started).ToList();
 			added.ForEach(c => c.started = true);
 			foreach (string message in new[] { "Awake", "Start" })
@@ -271,7 +272,6 @@ namespace UnityEngine
 				if (r.frame < frameCount && Time.time >= r.resumeAt)
 					Resume(r);
 
-			frameCount++;
 			Time.time += Time.timeScale * Time.unscaledDeltaTime;
 		}
 
