@@ -234,7 +234,7 @@ public class TutorialManager : MonoBehaviour
 
 	public void CloseExplainLevelSelectNew()
 	{		
-		StartCoroutine(FadeOutOpacityAnimation(T_ExplainLevelSelectNew));
+		StartCoroutine(FadeOutOpacityAnimation(T_ExplainLevelSelectNew2));
 		
 		GarageTutorialContainer.IsVisible = false;
 		int index = GetIndex("Open Level Select");

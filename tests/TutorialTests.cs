@@ -158,6 +158,14 @@ public class TutorialTests : SceneTest
 		tutorials.CloseExplainCustomizeNew();
 		Assert.Equal(1, PlayerPrefs.GetInt("StandAloneTutorials1Completed"));
 		Assert.False(tutorials.CheckTutorial("openCustomize"));
+
+		tutorials.ExplainLevelSelectNew();
+		Frames(30);
+		tutorials.ExplainLevelSelectNew2();
+		Frames(30);
+		tutorials.CloseExplainLevelSelectNew();
+		Frames(30);
+		Assert.False(tutorials.T_ExplainLevelSelectNew.IsVisible || tutorials.T_ExplainLevelSelectNew2.IsVisible);
 	}
 
 	[Fact]
