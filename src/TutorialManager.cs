@@ -719,23 +719,22 @@ public class TutorialManager : MonoBehaviour
 	//gets an element based on opacity 0 to 1
 	IEnumerator FadeInOpacityAnimation(dfControl item)
 	{
-		dfControl to = item;		
 		// The per-frame step comes from the first frame's unscaled delta, so fades run while
 		// timeScale is 0. At 60 fps, 0.0167 / 0.3 ≈ 0.056, which is about 18 frames.
 		float speed = Time.unscaledDeltaTime / 0.3f;
 		
-		if (to != null)
+		if (item != null)
 		{
-			to.Opacity = 0;
-			to.IsVisible = true;
+			item.Opacity = 0;
+			item.IsVisible = true;
 			
-			while (to.Opacity <= 0.99f)
+			while (item.Opacity <= 0.99f)
 			{
-				to.Opacity += speed;
+				item.Opacity += speed;
 				yield return new WaitForEndOfFrame();
 			}
 		
-			to.Opacity = 1;
+			item.Opacity = 1;
 		}
 		
 		yield return null;
@@ -744,24 +743,23 @@ public class TutorialManager : MonoBehaviour
 	//gets an element based on opacity 1 to 0
 	IEnumerator FadeOutOpacityAnimation(dfControl item)
 	{
-		dfControl to = item;
 		float speed = Time.unscaledDeltaTime / 0.3f;
 		
-		if (to != null)
+		if (item != null)
 		{
-			to.IsVisible = true;
-			to.Opacity = 1;
+			item.IsVisible = true;
+			item.Opacity = 1;
 			
-			while (to.Opacity >= 0.01f)
+			while (item.Opacity >= 0.01f)
 			{
-				to.Opacity -= speed;
+				item.Opacity -= speed;
 				yield return new WaitForEndOfFrame();
 			}
 		
-			to.IsVisible = false;
+			item.IsVisible = false;
 			// Restores full opacity so screens later shown by setting IsVisible directly are not
 			// transparent.
-			to.Opacity = 1;
+			item.Opacity = 1;
 		}
 		
 		yield return null;
