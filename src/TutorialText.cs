@@ -28,11 +28,11 @@ public class TutorialText : MonoBehaviour
 						
 			TextToShow.Text = text;
 			
-			if (textlist[i].ToString() == " ")
+			if (textlist[i] == ' ')
 			{				
 				continue;
 			}
-			else if (textlist[i].ToString() == ".")
+			else if (textlist[i] == '.')
 			{
 				yield return new WaitForSeconds(speed * 7);
 			}
